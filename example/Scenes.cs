@@ -57,7 +57,6 @@ public static class Scenes
 
         game.NonVRAvatar = Avatar("Player");
         game.NonVRAvatar.AddComponent<PlayerInteractions>();
-        game.NonVRAvatar.AddComponent<Blink>();
         game.VRAvatar = Avatar("OVRPlayerController");
         game.VRAvatar.SetActive(false);
 
@@ -68,7 +67,7 @@ public static class Scenes
             doors.l_DoorsUp.Add(Door("Up " + i, new Vector3(i * 4 - 14, 0, 20), 0));
             doors.l_DoorsDown.Add(Door("Down " + i, new Vector3(i * 4 - 14, 0, -20), 180));
         }
-        int[] widths = { 1, 2, 3, 1, 2, 3 }, offsets = { 0, 0, -1, 0, -1, 0 };
+        int[] widths = { 1, 2, 1, 2, 1, 3 }, offsets = { 0, -1, 0, -1, 0, -1 };
         for (int i = 0; i < widths.Length; i++)
         {
             doors.l_Rooms.Add(new DoorManager_v2.s_Rooms { Room = Make("Room " + i), Width = widths[i], Depth = 1, OffsetStart = offsets[i] });
@@ -152,6 +151,7 @@ public static class Scenes
         var eye = Make("Camera", avatar.transform);
         eye.tag = "MainCamera";
         eye.AddComponent<Camera>();
+        avatar.AddComponent<Blink>();
         return avatar;
     }
 

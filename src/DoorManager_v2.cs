@@ -67,6 +67,7 @@ public class DoorManager_v2 : MonoBehaviour
             // left; doorFix stays false if none fits.
             do
             {
+                doorFix = true;
                 int rand = Random.Range(0, l_Down.Count);
                
                 t = l_Down[rand];
@@ -157,6 +158,7 @@ public class DoorManager_v2 : MonoBehaviour
             int t = 0;
             do
             {
+                doorFix = true;
                 int rand = Random.Range(0, l_Up.Count);
 
                 t = l_Up[rand];
@@ -170,7 +172,7 @@ public class DoorManager_v2 : MonoBehaviour
                     {
                         key = l_DoorsUp.Count - Mathf.Abs(key);
                     }
-                    else if (key > l_DoorsUp.Count)
+                    else if (key >= l_DoorsUp.Count)
                     {
                         key -= l_DoorsUp.Count;
                     }
@@ -194,8 +196,8 @@ public class DoorManager_v2 : MonoBehaviour
                 for (int j = 0; j < cur.Width; j++)
                 {
                     int key = t + j + cur.OffsetStart;
-                    // Removal uses the unwrapped key, so an out-of-range key removes nothing.
-                    l_DoorUpTemp.Remove(key);
+                    // Removal wraps the key round the ring as the check above does.
+                    l_DoorUpTemp.Remove((key + l_DoorsUp.Count) % l_DoorsUp.Count);
                 }
             }
             if (num_Doors == 3)
