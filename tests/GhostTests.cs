@@ -32,6 +32,8 @@ public class GhostTests
         Assert.Equal(ghost.clipScream, ghost.GetComponent<AudioSource>().clip);
 
         var blink = player.GetComponent<Blink>();
+        player.transform.position = new Vector3(0, 0, -40);
+        Game.Frames(1);
         float energy = blink.energy;
         player.transform.position = ghost.transform.position;
         Game.Frames(1);
