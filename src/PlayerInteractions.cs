@@ -7,7 +7,7 @@ using UnityEngine;
 public class PlayerInteractions : MonoBehaviour
 {
     public float reach = 3f;
-    public float holdDistance = 1f;
+    float holdDistance = 1f;
 
     PickupObject held;
 
