@@ -42,7 +42,7 @@ public static class Program
         var ghosts = UnityEngine.Object.FindObjectOfType<GhostManager>();
         GhostAI first = Ghost(ghosts.ghost[0]);
         PickupObject wrong = UnityEngine.Object.FindObjectsOfType<PickupObject>().First(item => item != Wanted(first));
-        Carry(master.NonVRAvatar, wrong, first, () => Emote(first) == "angry");
+        Carry(master.NonVRAvatar, wrong, first, () => Emote(first) == "upset");
         Say("Wrong item to ghost", Words(first) + ": " + Emote(first));
         Input.Press(KeyCode.E);
         Frames(1);

@@ -186,7 +186,7 @@ public static class Scenes
         ai.angerColour = Color.red;
         ai.ripColour = new Color(1, 1, 1);
         ai.normalEmote = new Texture { name = "calm" };
-        ai.angerEmote = new Texture { name = "angry" };
+        ai.angerEmote = new Texture { name = "upset" };
         ai.ripEmote = new Texture { name = "at rest" };
         ai.clipScream = Clip("Scream");
         ai.clipWrongItem = Clip("WrongItem");
