@@ -5,6 +5,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -18,7 +19,7 @@ public static class Program
         Application.LoadLevel("MainMenu");
         Frames(1);
 
-        var menu = UnityEngine.Object.FindObjectOfType<MainMenuManager>();
+        var menu = Object.FindObjectOfType<MainMenuManager>();
         menu.OnOptions();
         Say("Options", Panel(menu) + "; volumes " + string.Join(", ", new[] { menu.MusicValue, menu.ScreamValue, menu.FootstepValue, menu.FXValue }.Select(s => s.name + " " + s.GetComponent<Slider>().value)));
         menu.MusicValue.GetComponent<Slider>().value = 0.5f;
@@ -33,15 +34,15 @@ public static class Program
         menu.OnPlay();
         Frames(2);
 
-        var master = UnityEngine.Object.FindObjectOfType<Master>();
+        var master = Object.FindObjectOfType<Master>();
         Say("Play", Rooms(master.GetComponent<DoorManager_v2>()) + "; music " + Music(master));
         Input.Press(KeyCode.Backspace);
         Frames(1);
         Say("Backspace", Rooms(master.GetComponent<DoorManager_v2>()));
 
-        var ghosts = UnityEngine.Object.FindObjectOfType<GhostManager>();
+        var ghosts = Object.FindObjectOfType<GhostManager>();
         GhostAI first = Ghost(ghosts.ghost[0]);
-        PickupObject wrong = UnityEngine.Object.FindObjectsOfType<PickupObject>().First(item => item != Wanted(first));
+        PickupObject wrong = Object.FindObjectsOfType<PickupObject>().First(item => item != Wanted(first));
         Carry(master.NonVRAvatar, wrong, first, () => Emote(first) == "upset");
         Say("Wrong item to ghost", Words(first) + ": " + Emote(first));
         Input.Press(KeyCode.E);
@@ -57,12 +58,13 @@ public static class Program
             Frames(ghosts.ghost.Count > 0 ? 45 : 2);
         }
 
-        var end = UnityEngine.Object.FindObjectOfType<EndSc>();
+        var end = Object.FindObjectOfType<EndSc>();
         Say("End", end.GetComponent<TMP_Text>().text);
         end.MainMenu();
         Frames(1);
-        Say("Main menu button", Panel(UnityEngine.Object.FindObjectOfType<MainMenuManager>()));
-        UnityEngine.Object.FindObjectOfType<MainMenuManager>().Onquit();
+        menu = Object.FindObjectOfType<MainMenuManager>();
+        Say("Main menu button", Panel(menu));
+        menu.Onquit();
         Say("Quit", quit ? "the game ends" : "still running");
     }
 
@@ -93,7 +95,7 @@ public static class Program
 
     static string Music(Master master)
     {
-        var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(source => source.gameObject == master.gameObject && source.isPlaying);
+        var playing = Object.FindObjectsOfType<AudioSource>().Where(source => source.gameObject == master.gameObject && source.isPlaying);
         return string.Join(", ", playing.Select(source => $"{source.clip.name} at volume {source.volume:F2}"));
     }
 
@@ -102,9 +104,14 @@ public static class Program
         return holder.transform.GetChild(0).GetComponent<GhostAI>();
     }
 
+    static string[] Clues(GhostAI ghost)
+    {
+        return new[] { 1, 2, 3 }.Select(i => ghost.transform.Find("Word " + i).GetComponent<TextMeshPro>().text).ToArray();
+    }
+
     static string Words(GhostAI ghost)
     {
-        return ghost.transform.parent.name + " \"" + string.Join(" ", new[] { 1, 2, 3 }.Select(i => ghost.transform.Find("Word " + i).GetComponent<TextMeshPro>().text)) + "\"";
+        return ghost.transform.parent.name + " \"" + string.Join(" ", Clues(ghost)) + "\"";
     }
 
     static string Emote(GhostAI ghost)
@@ -115,12 +122,14 @@ public static class Program
     // The player reads the ghost's three words and knows the item they tell of.
     static PickupObject Wanted(GhostAI ghost)
     {
-        var item = UnityEngine.Object.FindObjectOfType<SpecialItemsManager>().items.First(entry => Words(ghost).EndsWith($"\"{entry.Word1} {entry.Word2} {entry.Word3}\""));
-        return UnityEngine.Object.FindObjectsOfType<PickupObject>().First(pickup => pickup.refPrefabName == item.refPrefabName);
+        string[] clues = Clues(ghost);
+        var item = Object.FindObjectOfType<SpecialItemsManager>().items.First(entry => clues.SequenceEqual(new[] { entry.Word1, entry.Word2, entry.Word3 }));
+        return Object.FindObjectsOfType<PickupObject>().First(pickup => pickup.refPrefabName == item.refPrefabName);
     }
 
     // Walks to the item and takes it with E; when the ray met something else first, turns, drops
-    // what it holds, walks off and tries again. Then carries it to the ghost, stepping back and coming again until done.
+    // what it holds, walks off and tries again. Then carries it to the ghost, stepping back and
+    // coming again until done.
     static void Carry(GameObject player, PickupObject item, GhostAI ghost, Func<bool> done)
     {
         while (!item.pickedUp)
@@ -132,7 +141,7 @@ public static class Program
             {
                 Vector3 away = player.transform.position - player.transform.forward * 4;
                 player.transform.rotation = Quaternion.LookRotation(-player.transform.forward);
-                if (UnityEngine.Object.FindObjectsOfType<PickupObject>().Any(other => other.pickedUp))
+                if (Object.FindObjectsOfType<PickupObject>().Any(other => other.pickedUp))
                 {
                     Input.Press(KeyCode.E);
                 }
