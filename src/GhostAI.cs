@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -170,6 +171,9 @@ public class GhostAI : MonoBehaviour
                 // Once the ghost leaves this list, the manager stops switching it on and off, and
                 // the game ends when the list is empty.
                 manager.ghost.Remove(parentTransform);
+                // The hours lose the same entry, so each ghost left keeps its own.
+                manager.startAt = manager.startAt.Where((hour, i) => i != index).ToArray();
+                manager.endAt = manager.endAt.Where((hour, i) => i != index).ToArray();
 
                 psRIP.Play();
 

@@ -135,6 +135,9 @@ public class HouseTests
         manager.Time.hourClock = 21;
         Game.Frames(1);
         Assert.Equal(new[] { true, true, false, true }, manager.ghost.Select(g => g.activeSelf));
+        var first = Game.Ghost(manager.ghost[0]);
+        Game.Touch(Game.Wanted(first), first);
+        Assert.Equal(new[] { true, false, true }, manager.ghost.Select(g => g.activeSelf));
         manager.Time.hourClock = 23.95f;
         Game.Frames(1);
         Assert.Equal(2, manager.Time.days);
