@@ -72,6 +72,8 @@ public class DoorManager : MonoBehaviour
         if (random == 1)
         {
             Kitchen = Random.Range(0, availableDoorsUp.Length);
+            UpKitchen = (Kitchen + 1) % availableDoorsUp.Length;
+            DownKitchen = (Kitchen + availableDoorsUp.Length - 1) % availableDoorsUp.Length;
 
             DoorsUpinventory.Add(Kitchen);
 
@@ -80,6 +82,8 @@ public class DoorManager : MonoBehaviour
         else if (random == 0)
         {
             Kitchen = Random.Range(0, availableDoorsDown.Length);
+            UpKitchen = (Kitchen + 1) % availableDoorsDown.Length;
+            DownKitchen = (Kitchen + availableDoorsDown.Length - 1) % availableDoorsDown.Length;
 
             DoorsDowninventory.Add(Kitchen);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -78,7 +79,8 @@ public class HouseTests
         return door.AddComponent<DoorsUp>();
     }
 
-    // The first version is in no scene: its few objects are made here, ten doors a side.
+    // The first version is in no scene: its few objects are made here, nine doors a side, and it
+    // refreshes a few times on a worker, so that a draw that can never finish fails the test.
     [Fact]
     public void TheFirstDoorManagerPutsTheKitchenFirstAndNeverPicksDoorsSideBySide()
     {
@@ -89,16 +91,16 @@ public class HouseTests
         var manager = new GameObject("DoorManager").AddComponent<DoorManager>();
         manager.Player = new GameObject("Player");
         manager.SpawnPart = new GameObject("SpawnPart");
-        manager.availableDoorsUp = Enumerable.Range(0, 10).Select(i => Door(i * 3, 10)).ToArray();
-        manager.availableDoorsDown = Enumerable.Range(0, 10).Select(i => Door(i * 3, -10)).ToArray();
+        manager.availableDoorsUp = Enumerable.Range(0, 9).Select(i => Door(i * 3, 10)).ToArray();
+        manager.availableDoorsDown = Enumerable.Range(0, 9).Select(i => Door(i * 3, -10)).ToArray();
         manager.Rooms = Enumerable.Range(0, 6).Select(i => new GameObject("Room " + i)).ToList();
-        Game.Frames(1);
+        Assert.True(Task.Run(() => { Game.Frames(1); for (int i = 0; i < 100; i++) manager.Refresh(); }).Wait(5000));
 
         foreach (var (inventory, side) in new[] { (manager.DoorsUpinventory, manager.availableDoorsUp), (manager.DoorsDowninventory, manager.availableDoorsDown) })
         {
             Assert.Equal(3, inventory.Count);
-            Assert.All(inventory, a => Assert.All(inventory.Where(b => b != a), b => Assert.NotInRange((a - b + 10) % 10, 9, 1)));
-            Assert.Equal(inventory.OrderBy(i => i), Enumerable.Range(0, 10).Where(i => Game.Open(side[i])));
+            Assert.All(inventory, a => Assert.All(inventory.Where(b => b != a), b => Assert.NotInRange((a - b + 9) % 9, 8, 1)));
+            Assert.Equal(inventory.OrderBy(i => i), Enumerable.Range(0, 9).Where(i => Game.Open(side[i])));
         }
         var kitchenDoors = new[] { manager.availableDoorsUp[manager.DoorsUpinventory[0]], manager.availableDoorsDown[manager.DoorsDowninventory[0]] };
         Assert.Contains(kitchenDoors, door => door.transform.GetChild(1).position.Equals(manager.Rooms[0].transform.position));
