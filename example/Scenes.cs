@@ -185,6 +185,7 @@ public static class Scenes
         ai.normalColour = new Color(0.4f, 0.8f, 1);
         ai.angerColour = Color.red;
         ai.ripColour = new Color(1, 1, 1);
+        ai.interationRotationSpeed = 180;
         ai.normalEmote = new Texture { name = "calm" };
         ai.angerEmote = new Texture { name = "upset" };
         ai.ripEmote = new Texture { name = "at rest" };

@@ -225,7 +225,7 @@ public class GhostAI : MonoBehaviour
                 // Height is ignored so the ghost stays upright.
                 rotation.y = 0;
 
-                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(rotation), Time.time * interationRotationSpeed);
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(rotation), Time.deltaTime * interationRotationSpeed);
 
                 // The talk sound starts once per approach. The flag is cleared when the player
                 // walks off or the ghost gets upset.
