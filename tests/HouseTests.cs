@@ -80,7 +80,7 @@ public class HouseTests
     }
 
     // The first version is in no scene: its few objects are made here, nine doors a side, and it
-    // refreshes a few times on a worker, so that a draw that can never finish fails the test.
+    // refreshes a hundred times on a worker, so that a draw that can never finish fails the test.
     [Fact]
     public void TheFirstDoorManagerPutsTheKitchenFirstAndNeverPicksDoorsSideBySide()
     {
