@@ -10,8 +10,8 @@ public class EndSc : MonoBehaviour
         // as is. The text is rebuilt every frame.
         if (FindObjectOfType<AudioOptions>() != null)
         {
-            AudioOptions audioOptions1 = FindObjectOfType<AudioOptions>();
-            GetComponent<TMP_Text>().text = "It took you " + audioOptions1.days.ToString() + " days.";
+            AudioOptions audioOptions = FindObjectOfType<AudioOptions>();
+            GetComponent<TMP_Text>().text = "It took you " + audioOptions.days.ToString() + " days.";
 
 
         }
