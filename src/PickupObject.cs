@@ -47,10 +47,10 @@ public class PickupObject : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(waitOnPickup);
 
-        int pickedUp = LayerMask.NameToLayer("Picked-up");
+        int pickedUpLayer = LayerMask.NameToLayer("Picked-up");
         // This setting applies to the whole layer pair, so it affects every object on Picked-up
         // and not only this one.
-        Physics.IgnoreLayerCollision(0, pickedUp, false);
+        Physics.IgnoreLayerCollision(0, pickedUpLayer, false);
         this.pickedUp = true;
     }
 

@@ -34,9 +34,9 @@ public class PlayerInteractions : MonoBehaviour
                         held.playerInteractions = this;
 
                         // Collisions with the Picked-up layer stay off until PickUp turns them back on.
-                        int pickedUp = LayerMask.NameToLayer("Picked-up");
-                        held.gameObject.layer = pickedUp;
-                        Physics.IgnoreLayerCollision(0, pickedUp, true);
+                        int pickedUpLayer = LayerMask.NameToLayer("Picked-up");
+                        held.gameObject.layer = pickedUpLayer;
+                        Physics.IgnoreLayerCollision(0, pickedUpLayer, true);
                         held.GetComponent<Rigidbody>().isKinematic = true;
                         held.StartCoroutine(held.PickUp());
                     }
