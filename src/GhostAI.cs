@@ -165,12 +165,12 @@ public class GhostAI : MonoBehaviour
                 GameMaster.RestInPeace(this);
 
                 GhostManager manager = FindObjectOfType<GhostManager>();
-                var parentTransform = transform.parent.gameObject;
-                var index = manager.ghost.IndexOf(parentTransform);
+                var parentObject = transform.parent.gameObject;
+                var index = manager.ghost.IndexOf(parentObject);
 
                 // Once the ghost leaves this list, the manager stops switching it on and off, and
                 // the game ends when the list is empty.
-                manager.ghost.Remove(parentTransform);
+                manager.ghost.Remove(parentObject);
                 // The hours lose the same entry, so each ghost left keeps its own.
                 manager.startAt = manager.startAt.Where((hour, i) => i != index).ToArray();
                 manager.endAt = manager.endAt.Where((hour, i) => i != index).ToArray();
