@@ -27,17 +27,17 @@ public class PoltergeistManager : MonoBehaviour
     /// </summary>
     public SpawnPoint GetSpawnPoint(GameObject Object, bool inView = true)
     {
-        SpawnPoint position = spawnPoints[Random.Range(0, spawnPoints.Length)];
+        SpawnPoint spawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)];
 
         if (!inView)
         {
-            while (I_Can_See(position.gameObject))
+            while (I_Can_See(spawnPoint.gameObject))
             {
-                position = spawnPoints[Random.Range(0, spawnPoints.Length)];
+                spawnPoint = spawnPoints[Random.Range(0, spawnPoints.Length)];
             }
         }
 
-        return position;
+        return spawnPoint;
     }
 
     bool I_Can_See(GameObject Object)
