@@ -61,13 +61,13 @@ public class DoorManager_v2 : MonoBehaviour
             var random = l_DoorRoomsTemp[Random.Range(0, l_DoorRoomsTemp.Count)];
             s_Rooms cur = l_Rooms[random];
             List<int> l_Down = new List<int>(l_DoorDownTemp);
-            bool doorFix = true;
+            bool doorFits = true;
             int t = 0;
             // Tries candidate doors at random until one has all covered slots free, or none are
-            // left; doorFix stays false if none fits.
+            // left; doorFits stays false if none fits.
             do
             {
-                doorFix = true;
+                doorFits = true;
                 int rand = Random.Range(0, l_Down.Count);
                
                 t = l_Down[rand];
@@ -83,7 +83,7 @@ public class DoorManager_v2 : MonoBehaviour
                         if (key >= 0 && key <= 3)
                         {
                             if (!l_DoorDownTemp.Contains(key)){
-                                doorFix = false;
+                                doorFits = false;
                             }
                         }
                     }
@@ -94,15 +94,15 @@ public class DoorManager_v2 : MonoBehaviour
                             if (!l_DoorDownTemp.Contains(key))
                             {
 
-                                doorFix = false;
+                                doorFits = false;
                             }
                         }
                     }
                 }
                 l_Down.Remove(t);
-            } while (!doorFix && l_Down.Count > 0);
+            } while (!doorFits && l_Down.Count > 0);
 
-            if (doorFix)
+            if (doorFits)
             {
 
                 num_Doors += 1;
@@ -154,11 +154,11 @@ public class DoorManager_v2 : MonoBehaviour
             s_Rooms cur = l_Rooms[random];
             List<int> l_Up = new List<int>(l_DoorUpTemp);
 
-            bool doorFix = true;
+            bool doorFits = true;
             int t = 0;
             do
             {
-                doorFix = true;
+                doorFits = true;
                 int rand = Random.Range(0, l_Up.Count);
 
                 t = l_Up[rand];
@@ -178,13 +178,13 @@ public class DoorManager_v2 : MonoBehaviour
                     }
                     if (!l_DoorUpTemp.Contains(key))
                     {
-                        doorFix = false;
+                        doorFits = false;
                     }
                 }
                 l_Up.Remove(t);
-            } while (!doorFix && l_Up.Count > 0);
+            } while (!doorFits && l_Up.Count > 0);
 
-            if (doorFix)
+            if (doorFits)
             {
                 num_Doors += 1;
                 cur.Room.transform.position = l_DoorsUp[t].gameObject.transform.GetChild(1).gameObject.transform.position;
